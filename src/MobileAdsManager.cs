@@ -127,7 +127,14 @@ public class MobileAdsManager : MonoBehaviour {
 
     public void ShowBannerAds(TextAnchor anchor)
     {
-        
+        if (anchor == TextAnchor.UpperLeft || anchor == TextAnchor.UpperCenter || anchor == TextAnchor.UpperRight)
+        {
+            bannerViewTop.Show();
+        }
+        else
+        {
+            bannerViewDown.Show();
+        }
     }
 
     public void HideBannerAds()
@@ -228,7 +235,14 @@ public class MobileAdsManager : MonoBehaviour {
 
     public void ShowInterstitial()
     {
-        
+        if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+        }
+        else
+        {
+            RequestInterstitial();
+        }
     }
 
     public bool IsInterstitialReady
@@ -244,7 +258,16 @@ public class MobileAdsManager : MonoBehaviour {
 
     public void ShowInterstitialAds(string nextScene = "")
     {
-        
+        NextSceneName = nextScene;
+        if (interstitial.IsLoaded())
+        {
+            InterstitialClosed += OnInterstitialClosed;
+            interstitial.Show();
+        }
+        else if (!nextScene.Equals(string.Empty))
+        {
+            SceneManager.LoadScene(nextScene);
+        }
     }
 
     public delegate void EventHandler();
@@ -299,12 +322,20 @@ public class MobileAdsManager : MonoBehaviour {
 
     public void ShowVideoAd()
     {
-        
+        Advertisement.Show(new ShowOptions { resultCallback = HandleShowResult });
     }
 
     public void ShowSpecialVideo(string nextScene = "")
     {
-        
+        if (Advertisement.IsReady("rewardedVideo"))
+        {
+            NextSceneName = nextScene;
+            Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = HandleShowResult });
+        }
+        else if (!nextScene.Equals(string.Empty))
+        {
+            SceneManager.LoadScene(nextScene);
+        }
     }
 
     private string NextSceneName = string.Empty;

@@ -99,8 +99,7 @@ public class PlayerExpression : MonoBehaviour
         {
             IsExpressionState = false;
             RenderClose = CurrentRender;
-            // exprefullClose is not re-read here, so the fade starts from whatever value the last
-            // close captured.
+            exprefullClose = MeshRender.GetBlendShapeWeight(RenderClose);
             addTimeClose = 0f;
             currentTimeClose = expressTime[RenderClose];
             IsClose = true;
@@ -162,7 +161,7 @@ public class PlayerExpression : MonoBehaviour
         }
         // A different shape that is still fading out is zeroed, because the fade-out slot is about
         // to be reused for the current shape.
-        if (IsClose && index != RenderClose)
+        if (IsClose && CurrentRender != RenderClose)
         {
             MeshRender.SetBlendShapeWeight(RenderClose, 0f);
         }
