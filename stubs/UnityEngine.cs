@@ -32,6 +32,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = source.Copy(map);
             foreach (Component c in map.Values.OfType<Component>()) c.Remap(map);
+            copy.name = source.name + "(Clone)";
             copy.inScene = true;
             copy.transform.Attach(parent);
             return copy as T;
