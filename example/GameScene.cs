@@ -17,7 +17,8 @@ using FurnitureType = ReplacFurnitureReaction.FurnitureType;
 /// </summary>
 public static class GameScene
 {
-    public const string Window = "UIRoot/FurnitureUI/Window";
+    public const string Ui = "UIRoot/FurnitureUI";
+    public const string Window = Ui + "/Window";
     public static readonly string[] Panels = { "PanelBedRoom", "PanelBedRoomPuppy", "PanelKitchen", "PanelLivingRoom", "PanelOutDoor", "PanelDressRoom", "PanelBath" };
     public static readonly string[] Foods = { "Apple", "Bone", "Milk", "SyrupRecoverAll", "SyrupEnergy", "SyrupHungry" };
     public const int FireWorks = 3;
@@ -46,19 +47,19 @@ public static class GameScene
         sounds.BuyFoodClip = Clip("BuyFood");
         Add<FadeIn>("UIRoot/FadeIn");
 
-        UIFurnitureInfo info = Add<UIFurnitureInfo>("UIRoot/FurnitureUI");
+        UIFurnitureInfo info = Add<UIFurnitureInfo>(Ui);
         info._game_obj = Hidden(Window);
-        info.panelfurniture = Hidden(Window + "/Info");
-        info.label_name = Add<UILabel>(Window + "/Info/LabelName");
-        info.label_current = Node(Window + "/Info/LabelCurrent");
-        info.buttonbuy = Node(Window + "/Info/ButtonBuy");
-        Add<UILabel>(Window + "/Info/ButtonBuy/Label");
-        Node(Window + "/Info/ButtonBuy/SpriteBg");
-        info.buttonselect = Node(Window + "/Info/ButtonSelect");
-        info.buttonlock = Node(Window + "/Info/ButtonLock");
-        Add<UILabel>(Window + "/Info/ButtonLock/LabelNum");
-        info.panelgoldnotenough = Hidden(Window + "/GoldNotEnough");
-        info.panelgoldnotunlock = Hidden(Window + "/GoldNotUnlock");
+        info.panelfurniture = Hidden(Ui + "/Info");
+        info.label_name = Add<UILabel>(Ui + "/Info/LabelName");
+        info.label_current = Node(Ui + "/Info/LabelCurrent");
+        info.buttonbuy = Node(Ui + "/Info/ButtonBuy");
+        Add<UILabel>(Ui + "/Info/ButtonBuy/Label");
+        Node(Ui + "/Info/ButtonBuy/SpriteBg");
+        info.buttonselect = Node(Ui + "/Info/ButtonSelect");
+        info.buttonlock = Node(Ui + "/Info/ButtonLock");
+        Add<UILabel>(Ui + "/Info/ButtonLock/LabelNum");
+        info.panelgoldnotenough = Hidden(Ui + "/GoldNotEnough");
+        info.panelgoldnotunlock = Hidden(Ui + "/GoldNotUnlock");
         info.scenebuttonpanel = Panels.Select(p => Node(Window + "/" + p)).ToArray();
 
         // Outdoor: the pet, the Christmas set, the ball game and a clickable flower.
@@ -119,6 +120,7 @@ public static class GameScene
         ball.ButtonPoint = Node(P + "/ButtonBall/ButtonPoint");
         ball.UpgradeLight = Hidden(P + "/ButtonBall/UpgradeLight");
         christmas.ButtonMask = Add<UISprite>(P + "/ButtonFire/Mask");
+        christmas.ButtonMask.fillAmount = 0f;
         Hidden(P + "/ButtonFire");
         ball.Buttons = Enumerable.Range(0, 9).Select(i => Node(P + (i == 6 ? "/ButtonBall" : i == 8 ? "/ButtonFire" : "/Button" + i))).ToArray();
         ball.ProgressTex = Add<UITexture>(P + "/Progress");
