@@ -19,9 +19,9 @@ public static class GameScene
 {
     public const string Ui = "UIRoot/FurnitureUI";
     public const string Window = Ui + "/Window";
-    public static readonly string[] Panels = { "PanelBedRoom", "PanelBedRoomPuppy", "PanelKitchen", "PanelLivingRoom", "PanelOutDoor", "PanelDressRoom", "PanelBath" };
-    public static readonly string[] Foods = { "Apple", "Bone", "Milk", "SyrupRecoverAll", "SyrupEnergy", "SyrupHungry" };
-    public const int FireWorks = 3;
+    static readonly string[] Panels = { "PanelBedRoom", "PanelBedRoomPuppy", "PanelKitchen", "PanelLivingRoom", "PanelOutDoor", "PanelDressRoom", "PanelBath" };
+    static readonly string[] Foods = { "Apple", "Bone", "Milk", "SyrupRecoverAll", "SyrupEnergy", "SyrupHungry" };
+    const int FireWorks = 3;
 
     // The panel UIFurnitureInfo._Show picks for each room, in the order of PlayerStateManager.Room.
     static readonly int[] RoomPanels = { 4, 3, 0, 2, 5, 6 };
@@ -272,7 +272,7 @@ public static class GameScene
     /// <summary>
     /// The object at path, made with any missing parents; roots are made inactive.
     /// </summary>
-    public static GameObject Node(string path)
+    static GameObject Node(string path)
     {
         if (nodes.TryGetValue(path, out GameObject go))
             return go;

@@ -84,11 +84,11 @@ public static class PlayerPrefsKey
         int index = foods.FindIndex(food => food.Split('+')[0] == name);
         int total = count + (index < 0 ? 0 : int.Parse(foods[index].Split('+')[1]));
         string entry = name + "+" + total + "+" + value;
-        if (index < 0 && total > 0)
+        if (total > 0 && index < 0)
         {
             foods.Add(entry);
         }
-        else if (index >= 0 && total > 0)
+        else if (total > 0)
         {
             foods[index] = entry;
         }

@@ -18,11 +18,14 @@ public class PlayerStateManager : MonoBehaviour
         BathRoom
     }
 
+    // Each value a new game starts with.
+    private const float StartValue = 50f;
+
     private Room currentRoom = Room.OutDoor;
 
     public float PlayerValueClean
     {
-        get { return PlayerPrefs.GetFloat("StateClean", 50f); }
+        get { return PlayerPrefs.GetFloat("StateClean", StartValue); }
     }
 
     void Awake()
@@ -67,7 +70,7 @@ public class PlayerStateManager : MonoBehaviour
 
     void Save(string key, float value, bool isAdd)
     {
-        PlayerPrefs.SetFloat(key, Change(PlayerPrefs.GetFloat(key, 50f), value, isAdd));
+        PlayerPrefs.SetFloat(key, Change(PlayerPrefs.GetFloat(key, StartValue), value, isAdd));
     }
 
     /// <summary>

@@ -29,9 +29,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject;
             if (!source) throw new ArgumentException("The Object you want to instantiate is null.");
-            var map = new Dictionary<Object, Object>();
-            GameObject copy = source.Copy(map);
-            foreach (Component c in map.Values.OfType<Component>()) c.Remap(map);
+            GameObject copy = source.Copy();
             copy.name = source.name + "(Clone)";
             copy.inScene = true;
             copy.transform.Attach(parent);
@@ -151,23 +149,20 @@ namespace UnityEngine
             foreach (Transform child in transform.children.ToArray()) child.gameObject.Refresh();
         }
 
-        internal GameObject Copy(Dictionary<Object, Object> map)
+        // The components' fields are copied as they are.
+        internal GameObject Copy()
         {
             var copy = new GameObject(name, false) { layer = layer, tag = tag, active = active };
             copy.transform.localPosition = transform.localPosition;
             copy.transform.localRotation = transform.localRotation;
             copy.transform.localScale = transform.localScale;
-            map[this] = copy;
-            map[transform] = copy.transform;
             foreach (Component c in components.Where(c => c != transform))
             {
-                Component k = c.Clone(copy);
-                copy.components.Add(k);
-                map[c] = k;
+                copy.components.Add(c.Clone(copy));
             }
             foreach (Transform child in transform.children)
             {
-                GameObject k = child.gameObject.Copy(map);
+                GameObject k = child.gameObject.Copy();
                 k.transform.Attach(copy.transform);
                 k.inScene = true;
             }
@@ -206,26 +201,6 @@ namespace UnityEngine
             k.gameObject = owner;
             k.awoken = k.started = false;
             return k;
-        }
-
-        // Points the copied fields at the clone's own objects and gives it its own arrays and lists.
-        internal void Remap(Dictionary<Object, Object> map)
-        {
-            for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    object v = f.GetValue(this);
-                    if (v is Object o && map.TryGetValue(o, out Object m)) f.SetValue(this, m);
-                    else if (v is Object[] a)
-                    {
-                        a = (Object[])a.Clone();
-                        for (int i = 0; i < a.Length; i++) if (!ReferenceEquals(a[i], null) && map.TryGetValue(a[i], out m)) a[i] = m;
-                        f.SetValue(this, a);
-                    }
-                    else if (v is ICollection && !(v is Array)) f.SetValue(this, Activator.CreateInstance(v.GetType(), v));
-                }
-            }
         }
     }
 
