@@ -29,8 +29,13 @@ public class MobileAdsManager : MonoBehaviour {
 
     void Awake()
     {
-        // The manager survives scene loads, and main points at the most recently awakened
-        // instance.
+        // The manager survives scene loads; a copy from a later load of its scene goes, so main
+        // stays the first instance.
+        if (main != null && main != this)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         DontDestroyOnLoad(this.gameObject);
         main = this;
         Debug.Log("Init Google Ads");

@@ -121,6 +121,13 @@ public class PlayerExpression : MonoBehaviour
         }
 
 
+        // A different shape that is still fading out is zeroed, because the fade-out slot is about
+        // to be reused or dropped.
+        if (IsClose && RenderClose != CurrentRender)
+        {
+            MeshRender.SetBlendShapeWeight(RenderClose, 0f);
+        }
+
         // An interrupted fade-in is handed to the fade-out path from its current weight, so the
         // old shape does not snap to 0.
         if (IsExpressionState)
@@ -166,6 +173,7 @@ public class PlayerExpression : MonoBehaviour
             MeshRender.SetBlendShapeWeight(RenderClose, 0f);
         }
 
+        IsExpressionState = false;
         IsClose = true;
         RenderClose = CurrentRender;
         exprefullClose = MeshRender.GetBlendShapeWeight(RenderClose);

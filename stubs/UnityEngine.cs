@@ -432,12 +432,13 @@ namespace UnityEngine
             for (int end = frame + (int)Math.Round(seconds / Step); frame < end;) Frame();
         }
 
-        // Start, Update, OnGUI, due Invokes and coroutines, tweens, then the due Destroys.
+        // Start (not for a script destroyed before it), Update, OnGUI, due Invokes and coroutines,
+        // tweens, then the due Destroys.
         public static void Frame()
         {
             frame++;
             Time.time = frame * Step;
-            Each("Start", b => !b.started && (b.started = true));
+            Each("Start", b => !b.started && !destroys.Any(d => d.time <= Time.time && (d.target == b || d.target == b.gameObject)) && (b.started = true));
             Each("Update", b => b.started);
             Each("OnGUI", b => b.started);
             foreach (var i in invokes.Where(i => i.time <= Time.time).ToArray())

@@ -206,6 +206,18 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void ASecondAdsManagerGoesAndTheFirstStays()
+    {
+        MobileAdsManager first = MobileAdsManager.main;
+        GameObject again = new GameObject("GameManager");
+        again.AddComponent<MobileAdsManager>();
+        Wait(0.02f);
+        Assert.Same(first, MobileAdsManager.main);
+        Assert.False(again);
+        Assert.Single(Log.ToString().Split('\n'), line => line.Trim() == "Init Google Ads");
+    }
+
+    [Fact]
     public void AdsShowTheBannerByAnchorAndAVideoThenLoadsTheScene()
     {
         Do("GameManager ShowBannerAds UpperRight");
@@ -249,6 +261,19 @@ public class RuleTests : GameTest
         Do(O + "/Player EndCall 1");
         Wait(1f);
         Assert.Equal(0f, body.GetBlendShapeWeight(1));
+    }
+
+    [Fact]
+    public void ANewExpressionZeroesAShapeLeftFadingOut()
+    {
+        SkinnedMeshRenderer body = Get<SkinnedMeshRenderer>(O + "/Player/Body");
+        Do(O + "/Player ExpressionCall 1");
+        Wait(0.2f);
+        Do(O + "/Player ExpressionCall 2");
+        Do(O + "/Player ExpressionCall 0");
+        Wait(1f);
+        Assert.Equal(0f, body.GetBlendShapeWeight(1));
+        Assert.Equal(100f, body.GetBlendShapeWeight(0));
     }
 
     [Fact]
