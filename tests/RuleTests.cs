@@ -252,7 +252,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void EndCallZeroesAShapeLeftFadingOutWhenTheCurrentOneTakesTheSlot()
+    public void EndCallOrANewExpressionZeroesAShapeLeftFadingOut()
     {
         SkinnedMeshRenderer body = Get<SkinnedMeshRenderer>(O + "/Player/Body");
         Do(O + "/Player ExpressionCall 1");
@@ -261,12 +261,7 @@ public class RuleTests : GameTest
         Do(O + "/Player EndCall 1");
         Wait(1f);
         Assert.Equal(0f, body.GetBlendShapeWeight(1));
-    }
 
-    [Fact]
-    public void ANewExpressionZeroesAShapeLeftFadingOut()
-    {
-        SkinnedMeshRenderer body = Get<SkinnedMeshRenderer>(O + "/Player/Body");
         Do(O + "/Player ExpressionCall 1");
         Wait(0.2f);
         Do(O + "/Player ExpressionCall 2");
