@@ -26,7 +26,7 @@ public class DelayRemoveFood : MonoBehaviour {
 		yield return new WaitForSeconds (resetTime);
 		
 		// Clears the parent Poser so the hand no longer follows the food that is being destroyed.
-		RootMotion.FinalIK.Poser poser = transform.parent.GetComponent<RootMotion.FinalIK.Poser>() as RootMotion.FinalIK.Poser;
+		RootMotion.FinalIK.Poser poser = transform.parent.GetComponent<RootMotion.FinalIK.Poser>();
 		if (poser != null) {
 			poser.poseRoot = null;
 			poser.weight = 0;

@@ -84,7 +84,7 @@ public class MouseZoon : MonoBehaviour {
 		switch (CurrentPlayerType) {
 			case PlayerAniController.PlayerType.Cat:
 				transform.position = new Vector3 (transform.position.x, -1.339f, transform.position.z);
-				BoxCollider box = GetComponent <BoxCollider>() as BoxCollider;
+				BoxCollider box = GetComponent <BoxCollider>();
 				box.size = new Vector3 (box.size.x, 0.4f, box.size.z);
 				// The z value of 63 is the same for every species; only x and y change. Species
 				// without a case keep the AimSetPos from the inspector.
@@ -149,13 +149,13 @@ public class MouseZoon : MonoBehaviour {
 				break;
 			case PlayerAniController.PlayerType.HuskyDog:
 				transform.position = new Vector3 (transform.position.x, -1.436f, transform.position.z);
-				BoxCollider box1 = GetComponent <BoxCollider>() as BoxCollider;
+				BoxCollider box1 = GetComponent <BoxCollider>();
 				box1.size = new Vector3 (1.6f, 0.35f, box1.size.z);
 				AimSetPos.Set (1.124f, -1.17f, 63);
 				break;
 			case PlayerAniController.PlayerType.PuppyAndChick:
 				transform.position = new Vector3 (transform.position.x, -1.427f, transform.position.z);
-				BoxCollider box2 = GetComponent <BoxCollider>() as BoxCollider;
+				BoxCollider box2 = GetComponent <BoxCollider>();
 				box2.size = new Vector3 (1.6f, 0.4f, box2.size.z);
 				AimSetPos.Set (1.124f, -1.28f, 63);
 				break;
