@@ -126,9 +126,9 @@ public class ChristmasSet : MonoBehaviour
         int index = PlayerPrefsKey.FireWorkIndex;
         // Each call loads the next indexed prefab, e.g. index 3 loads "FireWorks/Effect_3" and
         // stores 4; the prefab must carry destroyByTime.
-        string SoundName = "FireWorks/Effect_" + index;
+        string FirePath = "FireWorks/Effect_" + index;
 
-        GameObject Fire = Instantiate(Resources.Load(SoundName), FirePos) as GameObject;
+        GameObject Fire = Instantiate(Resources.Load(FirePath), FirePos) as GameObject;
         Fire.transform.localScale = Vector3.one;
         Fire.transform.localPosition = Vector3.zero;
         destroyByTime time = Fire.GetComponent<destroyByTime>();

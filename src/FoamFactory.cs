@@ -19,17 +19,17 @@ public class FoamFactory : MonoBehaviour {
 		if (foam_list.Count >= 20)
 			return;
 
-		bool b = true;
+		bool canProduce = true;
 		foreach (var obj in foam_list)
 		{
 			// Positions closer than 0.2 to an existing bubble get no new bubble, so they do not
 			// stack.
 			if (Vector3.Distance(obj.transform.position, _pos) < 0.2f)
 			{
-				b = false;
+				canProduce = false;
 			}
 		}
-		if (b)
+		if (canProduce)
 		{
 			GameObject f = Instantiate(foam[Random.Range(0, foam.Length)]);
 			// New bubbles grow from zero to the prefab's scale over 0.3 s.

@@ -113,20 +113,20 @@ public class ReplacFurnitureReaction : Reaction {
         //室外家具部件
 		if (is_outdoor)
 		{
-			FurnitureMetialData data1 = furnituredatas [_current_tag] as FurnitureMetialData;
+			FurnitureMetialData firstHalfData = furnituredatas [_current_tag] as FurnitureMetialData;
 
-			if (data1 != null)
+			if (firstHalfData != null)
             {
-				replacefurnitureparent [0].GetComponent<MeshRenderer> ().material = Resources.Load (data1.furniture_material, typeof(Material)) as Material;
+				replacefurnitureparent [0].GetComponent<MeshRenderer> ().material = Resources.Load (firstHalfData.furniture_material, typeof(Material)) as Material;
 			}
 
 			// Fixed offset of 5 pairs each first-half entry with its second-half partner, e.g. tag
 			// 2 uses entries 2 and 7; this assumes five choices per half.
-			FurnitureMetialData data2 = furnituredatas [_current_tag+5] as FurnitureMetialData;
+			FurnitureMetialData secondHalfData = furnituredatas [_current_tag+5] as FurnitureMetialData;
 
-			if (data2 != null)
+			if (secondHalfData != null)
 			{
-				replacefurnitureparent [1].GetComponent<MeshRenderer> ().material = Resources.Load (data2.furniture_material, typeof(Material)) as Material;
+				replacefurnitureparent [1].GetComponent<MeshRenderer> ().material = Resources.Load (secondHalfData.furniture_material, typeof(Material)) as Material;
 			}
             //圣诞室外灯光
             if (_current_tag == 4)
@@ -154,9 +154,9 @@ public class ReplacFurnitureReaction : Reaction {
 		}
 		else //室内家具部件
 		{
-			FurnitureMetialData data1 = furnituredatas [_current_tag] as FurnitureMetialData;
+			FurnitureMetialData materialData = furnituredatas [_current_tag] as FurnitureMetialData;
 
-			if (data1 != null)
+			if (materialData != null)
             {
                 foreach (GameObject g in replacefurnitureparent)
                 {
@@ -176,13 +176,13 @@ public class ReplacFurnitureReaction : Reaction {
 								if(pcs!=null)
 								{
 									//为狗添加服装并记录进度
-									if(data1.furniture_unlocklevel<=PlayerPrefsKey.GetGameCurrentLevelData())
+									if(materialData.furniture_unlocklevel<=PlayerPrefsKey.GetGameCurrentLevelData())
 									{
 										// Clears the mark once the current level reaches the
 										// unlock level, before the dress-up call records it.
-										data1.furniture_is_mark=false;
+										materialData.furniture_is_mark=false;
 									}
-									pcs.ChangePlayerDogDresss(data1.furniture_name,data1.furniture_material,data1.furniture_is_mark);
+									pcs.ChangePlayerDogDresss(materialData.furniture_name,materialData.furniture_material,materialData.furniture_is_mark);
 								}
 							}
 							else
@@ -193,7 +193,7 @@ public class ReplacFurnitureReaction : Reaction {
 								// back, because a change to the returned array alone is not
 								// applied to the renderer.
 								Material[] sharedmaterials = skinnedmeshrenderer.materials;
-								sharedmaterials[0] = Resources.Load(data1.furniture_material, typeof(Material)) as Material;
+								sharedmaterials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
 								skinnedmeshrenderer.materials = sharedmaterials;
 							}
 						}
@@ -210,7 +210,7 @@ public class ReplacFurnitureReaction : Reaction {
 								MeshRenderer meshrenderer=replacefurnitureparent[0].GetComponent<MeshRenderer>();
 								
 								Material sharedmaterials = meshrenderer.material;
-								sharedmaterials = Resources.Load(data1.furniture_material, typeof(Material)) as Material;
+								sharedmaterials = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
 								meshrenderer.material = sharedmaterials;
 
 								// A second eye object is optional; when present it gets the same
@@ -228,27 +228,27 @@ public class ReplacFurnitureReaction : Reaction {
 								//如果材料大于1
 								if(sharedmaterials.Length>1)
 								{
-									sharedmaterials[1] = Resources.Load(data1.furniture_material, typeof(Material)) as Material;
+									sharedmaterials[1] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
 									skinnedmeshrenderer.materials = sharedmaterials;	
 								}
 								else //否则
 								{
-									sharedmaterials[0] = Resources.Load(data1.furniture_material, typeof(Material)) as Material;
+									sharedmaterials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
 									skinnedmeshrenderer.materials = sharedmaterials;	
 								}
 							}
 						}
 					}
 					else
-						g.GetComponent<MeshRenderer> ().material = Resources.Load (data1.furniture_material, typeof(Material)) as Material;
+						g.GetComponent<MeshRenderer> ().material = Resources.Load (materialData.furniture_material, typeof(Material)) as Material;
                 }
 			}
 			
 			// The same entry may be a material entry or a prefab entry; when the casts fail,
 			// neither block runs.
-			FurnitureGameObjectData data2 = furnituredatas [_current_tag] as FurnitureGameObjectData;
+			FurnitureGameObjectData gameObjectData = furnituredatas [_current_tag] as FurnitureGameObjectData;
 
-			if (data2 != null)
+			if (gameObjectData != null)
             {
                 //清除目前所有对象
 				Transform[] tarr =replacefurnitureparent [0].GetComponentsInChildren <Transform>();
@@ -267,12 +267,12 @@ public class ReplacFurnitureReaction : Reaction {
 				if (currentFurnitureType == FurnitureType.Hat && !string.IsNullOrEmpty (AddHat)) {
 					// The suffix forms a variant resource path; a missing resource makes
 					// Instantiate fail.
-					tmpgameobj=Instantiate(Resources.Load(data2.furniture_gameobj+AddHat,typeof(GameObject))) as GameObject;
+					tmpgameobj=Instantiate(Resources.Load(gameObjectData.furniture_gameobj+AddHat,typeof(GameObject))) as GameObject;
 				} else if (currentFurnitureType == FurnitureType.Glasses && !string.IsNullOrEmpty (AddGlasses)) {
-					tmpgameobj=Instantiate(Resources.Load(data2.furniture_gameobj+AddGlasses,typeof(GameObject))) as GameObject;
+					tmpgameobj=Instantiate(Resources.Load(gameObjectData.furniture_gameobj+AddGlasses,typeof(GameObject))) as GameObject;
 				} else {
 					//实例化自身对象
-					tmpgameobj=Instantiate(Resources.Load(data2.furniture_gameobj,typeof(GameObject))) as GameObject;
+					tmpgameobj=Instantiate(Resources.Load(gameObjectData.furniture_gameobj,typeof(GameObject))) as GameObject;
 				}
 			
 				tmpgameobj.SetActive(true);
@@ -302,21 +302,21 @@ public class ReplacFurnitureReaction : Reaction {
         {
             if (i  == _current_tag)
             {
-                FurnitureGameObjectData data1 = furnituredatas[i] as FurnitureGameObjectData;
+                FurnitureGameObjectData gameObjectData = furnituredatas[i] as FurnitureGameObjectData;
 
-                if (data1 != null)
+                if (gameObjectData != null)
                 {
                     // Prefab data records its object path as state; material data records its
                     // material path.
-                    furnituredatas[i].SetFurnitreState(data1.furniture_gameobj);
+                    furnituredatas[i].SetFurnitreState(gameObjectData.furniture_gameobj);
                 }
                 else
                 {
-                    FurnitureMetialData data2 = furnituredatas[i] as FurnitureMetialData;
+                    FurnitureMetialData materialData = furnituredatas[i] as FurnitureMetialData;
 
-                    if (data2 != null)
+                    if (materialData != null)
                     {
-                        furnituredatas[i].SetFurnitreState(data2.furniture_material);
+                        furnituredatas[i].SetFurnitreState(materialData.furniture_material);
                     }
                 }
 
