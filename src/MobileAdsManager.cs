@@ -73,7 +73,7 @@ public class MobileAdsManager : MonoBehaviour {
         // request.
         if (Application.productName.CompareTo("Talking Bird") == 0)
         {
-            bannerViewTop.LoadAd(CreateAdRequest2());
+            bannerViewTop.LoadAd(CreateChildDirectedAdRequest());
         }
         else
         {
@@ -93,7 +93,7 @@ public class MobileAdsManager : MonoBehaviour {
         bannerViewDown.OnAdLoaded += HandleAdDownLoaded;
         if (Application.productName.CompareTo("Talking Bird") == 0)
         {
-            bannerViewDown.LoadAd(CreateAdRequest2());
+            bannerViewDown.LoadAd(CreateChildDirectedAdRequest());
         }
         else
         {
@@ -203,7 +203,7 @@ public class MobileAdsManager : MonoBehaviour {
 
         if (Application.productName.CompareTo("Talking Bird")==0)
         {
-            interstitial.LoadAd(CreateAdRequest2());
+            interstitial.LoadAd(CreateChildDirectedAdRequest());
         }
         else
         {
@@ -381,7 +381,7 @@ public class MobileAdsManager : MonoBehaviour {
                 .Build();
     }
 
-    private AdRequest CreateAdRequest2()
+    private AdRequest CreateChildDirectedAdRequest()
     {
         return new AdRequest.Builder()
                 .TagForChildDirectedTreatment(true)
