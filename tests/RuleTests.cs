@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The rules and branches the jobs rest on.
+/// The rules and branches that the play tests rest on.
 /// </summary>
 public class RuleTests : GameTest
 {

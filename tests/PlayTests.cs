@@ -3,9 +3,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// One short test for each job of the game, run from the start's scene as a player runs it.
+/// One short test for each thing the game does, run from the start's scene as a player runs it.
 /// </summary>
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
     [Fact]
     public void BallButtonShowsOnceBoughtAndTheRewardedAdUnlocksIt()
