@@ -107,7 +107,7 @@ public class UIFurnitureInfo : MonoBehaviour {
                 //重置状态
                 foreach (UIButton ub in scenebuttonpanel[i].GetComponentsInChildren<UIButton>())
                 {
-                    ub.GetComponent<UIButton>().normalSprite = "ButtonDown";
+                    ub.normalSprite = "ButtonDown";
                 }
 
 
