@@ -131,7 +131,7 @@ public class ChristmasSet : MonoBehaviour
         GameObject Fire = Instantiate(Resources.Load(FirePath), FirePos) as GameObject;
         Fire.transform.localScale = Vector3.one;
         Fire.transform.localPosition = Vector3.zero;
-        destroyByTime time = Fire.GetComponent<destroyByTime>();
+        destroyByTime fireTimer = Fire.GetComponent<destroyByTime>();
 
         PlayerPrefsKey.FireWorkIndex = index + 1;
         if (IsInvoking("DelayDelete"))
@@ -148,7 +148,7 @@ public class ChristmasSet : MonoBehaviour
         // the firework's lifetime.
         PlayerControl.repeatSet.currentState = RepeatStateMachine.AnimalsStates.Stop;
 
-        Invoke("DelayDelete", time.DeatroyTime);
+        Invoke("DelayDelete", fireTimer.DeatroyTime);
     }
 
     void Update()

@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class DelayRemoveFood : MonoBehaviour {
 	[HideInInspector] public Transform move_target; //食物的目的地
-	Rigidbody r;
+	Rigidbody foodBody;
 	float resetDelay = 1.2f;
 	// Use this for initialization
 	void Start () {
-		r = GetComponent<Rigidbody> ();
+		foodBody = GetComponent<Rigidbody> ();
 	}
 	
 	/// <summary>
@@ -32,8 +32,8 @@ public class DelayRemoveFood : MonoBehaviour {
 			poser.weight = 0;
 		}
 
-		if (r != null) {
-			r.isKinematic = false;
+		if (foodBody != null) {
+			foodBody.isKinematic = false;
 		}
 		
 		// Destroy is deferred until the end of the frame, so gameObject is still valid when it is

@@ -31,14 +31,14 @@ public class FoamFactory : MonoBehaviour {
 		}
 		if (canProduce)
 		{
-			GameObject f = Instantiate(foam[Random.Range(0, foam.Length)]);
+			GameObject bubble = Instantiate(foam[Random.Range(0, foam.Length)]);
 			// New bubbles grow from zero to the prefab's scale over 0.3 s.
-			f.transform.localScale = new Vector3(0, 0, 0);
-			f.transform.DOScale(start_scal, 0.3f);
-			f.SetActive(true);
-			f.transform.position = _pos;
-			f.transform.parent = _trans;
-			foam_list.Add(f);
+			bubble.transform.localScale = new Vector3(0, 0, 0);
+			bubble.transform.DOScale(start_scal, 0.3f);
+			bubble.SetActive(true);
+			bubble.transform.position = _pos;
+			bubble.transform.parent = _trans;
+			foam_list.Add(bubble);
 			if (playerstatemanager)
 			{
 				// Each popped bubble raises cleanliness by the missing amount split across the

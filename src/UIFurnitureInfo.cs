@@ -59,13 +59,13 @@ public class UIFurnitureInfo : MonoBehaviour {
         }
 
         //显示不同场景中按钮
-		PlayerStateManager.Room t = PlayerStateManager.instance.GetCurrentRoom ();
+		PlayerStateManager.Room currentRoom = PlayerStateManager.instance.GetCurrentRoom ();
 
         //场景对应的按钮面板
         int panel_index = 0;
         // Panel index per room: bedroom 0 or 1, kitchen 2, living room 3, outdoor 4, dress room 5,
         // bath 6; scenebuttonpanel must follow this order.
-        if (t == PlayerStateManager.Room.BedRoom)
+        if (currentRoom == PlayerStateManager.Room.BedRoom)
         {
             // The bedroom has two panels, chosen by pet type: index 1 for a puppy, otherwise 0.
             if (UIOutDoor.instance.playerSet.CurrentPlayerType == PlayerAniController.PlayerType.Puppy)
@@ -77,23 +77,23 @@ public class UIFurnitureInfo : MonoBehaviour {
                 panel_index = 0;
             }
         }
-        else if (t == PlayerStateManager.Room.Kitchenroom)
+        else if (currentRoom == PlayerStateManager.Room.Kitchenroom)
         {
             panel_index = 2;
         }
-        else if (t == PlayerStateManager.Room.LivingRoom)
+        else if (currentRoom == PlayerStateManager.Room.LivingRoom)
         {
             panel_index = 3;
         }
-        else if (t == PlayerStateManager.Room.OutDoor)
+        else if (currentRoom == PlayerStateManager.Room.OutDoor)
         {
             panel_index = 4;
         }
-        else if (t == PlayerStateManager.Room.DressRoom)
+        else if (currentRoom == PlayerStateManager.Room.DressRoom)
         {
             panel_index = 5;
         }
-        else if (t == PlayerStateManager.Room.BathRoom)
+        else if (currentRoom == PlayerStateManager.Room.BathRoom)
         {
             panel_index = 6;
         }
@@ -254,19 +254,19 @@ public class UIFurnitureInfo : MonoBehaviour {
 
         //寻找选择标记
 
-        int current_index = 0;
+        int browse_count = 0;
         if (replacefurniture.is_outdoor)
         {
             // Outdoor data holds two halves, so only the first half is browsed.
-            current_index = replacefurniture.furnituredatas.Length / 2;
+            browse_count = replacefurniture.furnituredatas.Length / 2;
         }
         else
         {
-            current_index = replacefurniture.furnituredatas.Length;
+            browse_count = replacefurniture.furnituredatas.Length;
         }
 
 		// The last selected entry in range becomes the start tag; with none selected it stays 0.
-		for (int i = 0; i < current_index; i++) 
+		for (int i = 0; i < browse_count; i++) 
 		{
 			if (replacefurniture.furnituredatas[i].furniture_is_slelect) 
 			{
