@@ -192,9 +192,9 @@ public class ReplacFurnitureReaction : Reaction {
 								// Copies the material array, replaces slot 0, then assigns it
 								// back, because a change to the returned array alone is not
 								// applied to the renderer.
-								Material[] sharedmaterials = skinnedmeshrenderer.materials;
-								sharedmaterials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
-								skinnedmeshrenderer.materials = sharedmaterials;
+								Material[] materials = skinnedmeshrenderer.materials;
+								materials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
+								skinnedmeshrenderer.materials = materials;
 							}
 						}
 						//眼睛
@@ -209,32 +209,31 @@ public class ReplacFurnitureReaction : Reaction {
 							{
 								MeshRenderer meshrenderer=replacefurnitureparent[0].GetComponent<MeshRenderer>();
 								
-								Material sharedmaterials = meshrenderer.material;
-								sharedmaterials = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
-								meshrenderer.material = sharedmaterials;
+								Material eyeMaterial = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
+								meshrenderer.material = eyeMaterial;
 
 								// A second eye object is optional; when present it gets the same
 								// material.
 								if(replacefurnitureparent.Length>1)
 								{
 									MeshRenderer another_meshrenderer=replacefurnitureparent[1].GetComponent<MeshRenderer>();
-									another_meshrenderer.material=sharedmaterials;
+									another_meshrenderer.material=eyeMaterial;
 								}
 							}
 							else
 							{
-								Material[] sharedmaterials = skinnedmeshrenderer.materials;
+								Material[] materials = skinnedmeshrenderer.materials;
 
 								//如果材料大于1
-								if(sharedmaterials.Length>1)
+								if(materials.Length>1)
 								{
-									sharedmaterials[1] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
-									skinnedmeshrenderer.materials = sharedmaterials;	
+									materials[1] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
+									skinnedmeshrenderer.materials = materials;	
 								}
 								else //否则
 								{
-									sharedmaterials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
-									skinnedmeshrenderer.materials = sharedmaterials;	
+									materials[0] = Resources.Load(materialData.furniture_material, typeof(Material)) as Material;
+									skinnedmeshrenderer.materials = materials;	
 								}
 							}
 						}
