@@ -53,7 +53,7 @@ public static class PlayerPrefsKey
     /// </summary>
     public static float GetStateHungerData()
     {
-        return PlayerPrefs.GetFloat("StateHunger", 50f);
+        return PlayerPrefs.GetFloat("StateHunger", PlayerStateManager.StartValue);
     }
 
     public static void SetStateHungerData(float value)

@@ -19,7 +19,7 @@ public class PlayerStateManager : MonoBehaviour
     }
 
     // Each value a new game starts with.
-    private const float StartValue = 50f;
+    public const float StartValue = 50f;
 
     private Room currentRoom = Room.OutDoor;
 
