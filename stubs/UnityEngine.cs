@@ -162,9 +162,9 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.children)
             {
-                GameObject k = child.gameObject.Copy();
-                k.transform.Attach(copy.transform);
-                k.inScene = true;
+                GameObject childCopy = child.gameObject.Copy();
+                childCopy.transform.Attach(copy.transform);
+                childCopy.inScene = true;
             }
             return copy;
         }
